@@ -182,7 +182,8 @@ namespace IXVEVO.UtilsLib
 			if (stream.CanSeek)
 			{
 				byte[] buffer = new byte[stream.Length];
-				stream.Read(buffer, 0, buffer.Length);
+				stream.Seek(0, SeekOrigin.Begin);
+				stream.ReadExactly(buffer, 0, buffer.Length);
 				stream.Seek(0, SeekOrigin.Begin);
 				return buffer;
 			}

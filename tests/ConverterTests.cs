@@ -23,6 +23,13 @@ namespace IXVEVO.UtilsLib.Tests
 			public override bool CanSeek => false;
 		}
 
+		private class ShortReadStream : MemoryStream
+		{
+			public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, System.Math.Min(count, 3));
+
+			public override int Read(System.Span<byte> buffer) => base.Read(buffer.Slice(0, System.Math.Min(buffer.Length, 3)));
+		}
+
 		[Fact]
 		public void ValueSetToString()
 		{
@@ -80,6 +87,14 @@ namespace IXVEVO.UtilsLib.Tests
 				Assert.Null(Converter.RandomAccessStreamToFileInputStream(memoryStream));
 				Assert.Null(Converter.RandomAccessStreamToFileOutputStream(memoryStream));
 			}
+		}
+
+		[Fact]
+		public void StreamToBytesOnSeekableStreamReadsAllFromStart()
+		{
+			var stream = new ShortReadStream();
+			stream.Write(Bytes, 0, Bytes.Length);
+			Assert.Equal(Bytes, Converter.StreamToBytes(stream));
 		}
 
 		[Theory]
