@@ -51,7 +51,7 @@ namespace IXVEVO.UtilsLib
 			if (null != stream) {
 				var bytes = StreamToBytes(stream);
 				if (null != bytes) {
-					BinaryWriter writer = new BinaryWriter((Stream)memoryStream);
+					BinaryWriter writer = new BinaryWriter(memoryStream);
 					writer.Write(bytes);
 				}
 			}
@@ -98,7 +98,7 @@ namespace IXVEVO.UtilsLib
 			if (null != stream) {
 				var bytes = StreamToBytes(stream);
 				if (null != bytes) {
-					BinaryWriter writer = new BinaryWriter((Stream)memoryStream);
+					BinaryWriter writer = new BinaryWriter(memoryStream);
 					writer.Write(bytes);
 				}
 			}
