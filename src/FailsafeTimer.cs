@@ -1,4 +1,3 @@
-using System;
 using System.Threading;
 
 using IXVEVO.UtilsLib.Diagnostics;
@@ -27,12 +26,12 @@ namespace IXVEVO.UtilsLib
 						Debug.WriteLine("FailsafeTimer, FailsafeTimeout end");
 					},
 					null,
-					(int)new TimeSpan(0, 0, 0, 0, mseconds).TotalMilliseconds,
+					mseconds,
 					Timeout.Infinite);
 				}
 				else
 				{
-					failsafeTimer.Change((int)new TimeSpan(0, 0, 0, 0, mseconds).TotalMilliseconds, Timeout.Infinite);
+					failsafeTimer.Change(mseconds, Timeout.Infinite);
 				}
 			}
 		}
