@@ -210,9 +210,9 @@ namespace IXVEVO.UtilsLib
 				}
 			}
 
-			var buffer2 = new byte[bytesRead];
-			Array.Copy(bytes, buffer2, bytesRead);
-			return buffer2;
+			var result = new byte[bytesRead];
+			Array.Copy(bytes, result, bytesRead);
+			return result;
 		}
 
 		/// <summary>
